@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -7,7 +8,7 @@ using UnityEngine.SceneManagement;
 /// Runs one level. Each frame it moves the water, the enemy fleet and the progress bar, and spawns
 /// islands. It stops once running is false, either through Pause or through Win or Lose.
 /// </summary>
-public class LevelManager : MonoBehaviour
+public class GameManager : MonoBehaviour
 {
 
     //*****GameObjects and UI elements*****//
@@ -35,6 +36,12 @@ public class LevelManager : MonoBehaviour
     public GameObject lose_menu;
     public Text lose_stats_loot;
     public Text lose_stats_distance;
+    public Text lose_stats_tip;
+
+    public GameObject tutorial_overlay;
+    public GameObject[] powerup_icons; //One icon per Powerup.powerup_type
+    public Biome[] biomes;
+    public GameObject checkpoint;
 
     public Sprite[] ships;
     public Image ship;
@@ -51,6 +58,19 @@ public class LevelManager : MonoBehaviour
     private float DistTravelled; //Distance Traveled
     private float levelsize; //Total Distance to travel
     private float tax = 0.9f; //The Penalty
+    private float DistRun; //Distance of the whole run, over every stretch
+    private float speed_add; //Added by encounters, on top of speed
+    private float speed_multi = 1f; //Multiplies the speed
+    private int ice_sheets; //Ice sheets we're on
+    private bool frozen; //Sliding on ice?
+    private bool flipped; //Swipes flipped?
+    private int biome; //Current biome in biomes
+
+    public bool paused; //Paused by the tutorial?
+    public bool started; //False while the tutorial waits
+    public float start_timer; //Time until the tutorial lets go
+    public string tip; //Hint from the last encounter, shown on losing
+    public List<Powerup.powerup_type> active_powerups;
 
     //*****Encounters*****//
 
@@ -119,9 +139,25 @@ public class LevelManager : MonoBehaviour
         tax -= PlayerPrefs.GetInt("upgrade1") * .05f;
         spookspeed *= (1f - PlayerPrefs.GetInt("upgrade2") * .1f);
 
-        // The ships array holds two sprites per ship. Index ship*2 is idle and ship*2+1 is
-        // accelerating.
-        ship.sprite = ships[PlayerPrefs.GetInt("ship") * 2];
+        GetComponent<QuestManager>().QuestLoad();
+        GetComponent<PlayerManager>().PlayerLoad();
+        Player p = GetComponent<PlayerManager>().GetPlayer();
+
+        // The ships array holds the equipped ship's sheet. Index 0 is idle and 1 is
+        // accelerating. -1 and -2 are the favourite and random shuffles.
+        int e = p.GetEquipped();
+        if (e == -1)
+        {
+            e = p.RandomFav();
+        }
+        else if (e == -2)
+        {
+            e = p.RandomOwned();
+        }
+        ships = GetComponent<ShipManager>().ships[e].sheet;
+        ship.sprite = ships[0];
+
+        GetBiome().Setup();
 
         //End Upgrades!
 
@@ -133,9 +169,22 @@ public class LevelManager : MonoBehaviour
     private void Update()
     {
 
+        //The tutorial holds the run until start_timer runs out.
+
+        if (!started)
+        {
+            start_timer -= Time.deltaTime;
+            if (start_timer <= 0)
+            {
+                tutorial_overlay.SetActive(false);
+                paused = false;
+                started = true;
+            }
+        }
+
         //Paused? Go Back!
 
-        if (!running)
+        if (GetPaused())
         {
             return;
         }
@@ -151,7 +200,8 @@ public class LevelManager : MonoBehaviour
 
         // Distance is added before the catch-up check. At the start both are 0, so checking first
         // would end the run at once.
-        DistTravelled += speed * Time.deltaTime; //Adds to our total distance
+        DistTravelled += GetSpeed() * Time.deltaTime; //Adds to our total distance
+        DistRun += GetSpeed() * Time.deltaTime;
 
         if (spookdistance >= DistTravelled)
         {
@@ -245,7 +295,7 @@ public class LevelManager : MonoBehaviour
         //Moves the waves infinitely.
 
         Vector3 wavepos;
-        float wavespeed = Time.deltaTime * speed * 150;
+        float wavespeed = Time.deltaTime * GetSpeed() * 150;
 
         wavepos = water1.GetComponent<RectTransform>().anchoredPosition;
         wavepos.y -= wavespeed;
@@ -276,7 +326,7 @@ public class LevelManager : MonoBehaviour
 
         Vector3 shippos = ship_prog.GetComponent<RectTransform>().localPosition;
 
-        shippos.y += Time.deltaTime * speed * (1000f/levelsize);
+        shippos.y += Time.deltaTime * GetSpeed() * (1000f/levelsize);
         ship_prog.GetComponent<RectTransform>().localPosition = shippos;
     }
 
@@ -309,7 +359,8 @@ public class LevelManager : MonoBehaviour
 
     /// <summary>
     /// Only a single touch counts. Swipe deltas are in pixels and go straight into speed. Speed is
-    /// capped at speedlimit going up and held at speedbase or above going down.
+    /// capped at speedlimit going up and held at speedbase or above going down. On ice neither
+    /// swipes nor decel change it, and flipped swipes act the other way.
     /// </summary>
     public void ChangeSpeed()
     {
@@ -321,11 +372,13 @@ public class LevelManager : MonoBehaviour
 
             //Accelerate if going down, check for stun but let swipes cancel decel
 
-            if (touch.phase == TouchPhase.Moved)
+            float swipe = flipped ? -touch.deltaPosition.y : touch.deltaPosition.y;
+
+            if (touch.phase == TouchPhase.Moved && !frozen)
             {
-                if (touch.deltaPosition.y < 0 && canswipe)
+                if (swipe < 0 && canswipe)
                 {
-                    speed += -touch.deltaPosition.y;
+                    speed += -swipe;
                     if (speed > speedlimit)
                     {
                         speed = speedlimit;
@@ -335,12 +388,12 @@ public class LevelManager : MonoBehaviour
                     // frame without a swipe eases speed toward speedbase.
                     decel = false;
 
-                    ship.sprite = ships[PlayerPrefs.GetInt("ship") * 2 + 1];
+                    ship.sprite = ships[1];
 
                 }
-                else if (touch.deltaPosition.y > 0)
+                else if (swipe > 0)
                 {
-                    speed -= touch.deltaPosition.y;
+                    speed -= swipe;
                     if (speed < speedbase)
                     {
                         speed = speedbase;
@@ -352,13 +405,13 @@ public class LevelManager : MonoBehaviour
 
             else if (touch.phase == TouchPhase.Ended)
             {
-                ship.sprite = ships[PlayerPrefs.GetInt("ship") * 2];
+                ship.sprite = ships[0];
             }
         }
 
         //If we're not touching anything, slow down to the base speed.
 
-        if (decel)
+        if (decel && !frozen)
         {
             // Each frame keeps 90% of the gap: from 30, the next frame is 1 + 29 * 0.9 = 27.1.
             speed = Mathf.Lerp(speed, speedbase, .1f);
@@ -373,15 +426,18 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// Distance builds up in a counter. Every islands_sep units there is one spawn roll, and the
     /// counter resets whether or not an island spawned. No island spawns in the last 15 units.
+    /// Each interval the biome also rolls an encounter.
     /// </summary>
     public void Islands()
     {
         //Checks to see how much distance we've traveled between island spawning calls.
-        islands_dist_counter += speed * Time.deltaTime;
+        islands_dist_counter += GetSpeed() * Time.deltaTime;
 
         //Won't spawn islands before the end, giving some buffer about the end
         if (islands_dist_counter >= islands_sep && DistTravelled <= levelsize - 15)
             {
+                GetBiome().Encounter();
+
                 //Random Check
 
                 if (Random.Range(0f, 1f) < islands_chance)
@@ -451,8 +507,9 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Banks the current loot as safeloot. It sends both bar icons to -500, the bottom of the
-    /// 1000-unit bar, and gives the fleet a fresh 3-second lead from -20.
+    /// Banks the current loot as safeloot and starts the next stretch from 0. It sends both bar
+    /// icons to -500, the bottom of the 1000-unit bar, and gives the fleet a fresh 3-second lead
+    /// from -20. Then the next biome is set up and the checkpoint marker comes by.
     /// </summary>
     public void Checkpoint()
     {
@@ -463,7 +520,13 @@ public class LevelManager : MonoBehaviour
         spook_prog.GetComponent<RectTransform>().localPosition = shippos;
 
         spookdelay = 3;
+        spookdelaytimer = 0;
         spookdistance = -20;
+        DistTravelled = 0;
+
+        biome = (biome + 1) % biomes.Length;
+        GetBiome().Setup();
+        GetBiome().Spawn(checkpoint, 1);
 
     }
 
@@ -482,8 +545,7 @@ public class LevelManager : MonoBehaviour
         win_stats_distance.text = ((int)DistTravelled).ToString();
         win_stats_loot.text = myloot.ToString();
 
-        int total_gold = PlayerPrefs.GetInt("gold");
-        PlayerPrefs.SetInt("gold", total_gold + myloot);
+        SaveRun(false);
     }
 
     /// <summary>
@@ -498,9 +560,9 @@ public class LevelManager : MonoBehaviour
         lose_menu.SetActive(true);
         lose_stats_distance.text = ((int)DistTravelled).ToString();
         lose_stats_loot.text = myloot.ToString();
+        lose_stats_tip.text = tip;
 
-        int total_gold = PlayerPrefs.GetInt("gold");
-        PlayerPrefs.SetInt("gold", total_gold + myloot);
+        SaveRun(true);
 
 
 
@@ -509,6 +571,136 @@ public class LevelManager : MonoBehaviour
         fleetpos.y = 99;
         fleet.GetComponent<RectTransform>().anchoredPosition = fleetpos;
 
+    }
+
+    /// <summary>
+    /// Adds the run's gold, stats and distance quests to the saves that the menu reads. Losing
+    /// also breaks an unfinished streak.
+    /// </summary>
+    private void SaveRun(bool lost)
+    {
+        Player p = GetComponent<PlayerManager>().GetPlayer();
+        QuestManager q = GetComponent<QuestManager>();
+        int dist = (int)DistRun;
+
+        p.SetGold(p.GetGold() + myloot);
+        p.AddDTotal(dist);
+        if (dist > p.GetDMost())
+        {
+            p.SetDMost(dist);
+        }
+        p.AddGTotal(myloot);
+        if (myloot > p.GetGMost())
+        {
+            p.SetGMost(myloot);
+        }
+
+        q.QuestProgress(14, dist);
+        q.QuestProgress(15, dist);
+        if (lost)
+        {
+            q.QuestOnLose();
+        }
+
+        GetComponent<PlayerManager>().PlayerSave();
+        q.QuestSave();
+    }
+
+    //*****Encounter Calls*****//
+
+    public bool GetPaused()
+    {
+        return !running || paused;
+    }
+
+    public float GetSpeed()
+    {
+        return (speed + speed_add) * speed_multi;
+    }
+
+    public void SetSpeed(float s)
+    {
+        speed = s;
+    }
+
+    public void ChangeSpeed(float d)
+    {
+        speed += d;
+    }
+
+    public void ChangeSpeedAdd(float a)
+    {
+        speed_add += a;
+    }
+
+    public void ChangeSpeedMulti(float m)
+    {
+        speed_multi += m;
+    }
+
+    public void AddStun(float t)
+    {
+        stun_timer += t;
+    }
+
+    public void Hit()
+    {
+        Handheld.Vibrate();
+    }
+
+    /// <summary>
+    /// Double coin doubles every amount, losses included.
+    /// </summary>
+    public void AddGold(int n)
+    {
+        if (active_powerups.Contains(Powerup.powerup_type.double_coin))
+        {
+            n *= 2;
+        }
+        Loot(n);
+    }
+
+    public void AddPower(Powerup.powerup_type type)
+    {
+        active_powerups.Add(type);
+        powerup_icons[(int)type].SetActive(true);
+    }
+
+    public void RemovePower(Powerup.powerup_type type)
+    {
+        active_powerups.Remove(type);
+        powerup_icons[(int)type].SetActive(false);
+    }
+
+    public void AddIceSheet(int n)
+    {
+        ice_sheets += n;
+    }
+
+    /// <summary>
+    /// Unfreezing waits until the ship has left every ice sheet.
+    /// </summary>
+    public void SetFrozen(bool f)
+    {
+        if (f || ice_sheets <= 0)
+        {
+            frozen = f;
+        }
+    }
+
+    public void SetFlippedSwiping(bool f)
+    {
+        flipped = f;
+    }
+
+    public Biome GetBiome()
+    {
+        return biomes[biome];
+    }
+
+    public Transform GetCanvas()
+    {
+        return GameObject.Find("Canvas").transform;
     }
 
     public void Reload()

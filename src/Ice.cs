@@ -38,7 +38,7 @@ public class Ice : Encounter
             // must stay paired.
             g.AddIceSheet(1);
             g.SetFrozen(true);
-            g.gameObject.GetComponent<QuestManager>().QuestProgress(8);
+            g.gameObject.GetComponent<QuestManager>().QuestProgress(8, 1);
             g.tip = "Start sliding with a higher speed to pass over the ice faster";
         }
     }

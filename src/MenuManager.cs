@@ -316,16 +316,16 @@ public class MenuManager : MonoBehaviour
       }
 
       /// <summary>
-      /// Toggles the favourite state of the equipped ship and updates its slot sprite. This does
-      /// nothing while favourite shuffle is equipped.
+      /// Toggles the favourite state of the equipped ship and updates its slot sprite when its page
+      /// is shown. This does nothing while a shuffle mode is equipped.
       /// </summary>
       public void FavoriteCurrent() {
-            if (p.GetEquipped() == -1)
+            if (p.GetEquipped() < 0)
                   return;
             p.ToggleFav(p.GetEquipped());
             audio_button.Play();
             GetComponent<PlayerManager>().PlayerSave();
-            if (p.GetEquipped()-content_page*15 < 15) {
+            if (p.GetEquipped()/15 == content_page) {
                   // The slot within the page is the ship index modulo 15. For example, ship 37 is
                   // slot 7.
                   int i = (p.GetEquipped())%15;
@@ -877,13 +877,18 @@ public class MenuManager : MonoBehaviour
       }
 
       /// <summary>
-      /// Replaces p with a fresh player from PlayerManager and rebuilds the ownership lists from
-      /// it. The volume controllers are set up again after the reset.
+      /// Replaces p with a fresh player from PlayerManager and rebuilds all the ownership lists,
+      /// the per-rarity ones included, from it. The volume controllers are set up again after the
+      /// reset.
       /// </summary>
       public void Reset() {
             p = GetComponent<PlayerManager>().Reset();
             unowned.Clear();
             owned.Clear();
+            for (int i = 0; i < 4; i++) {
+                  unowned_by_rare[i].Clear();
+                  owned_by_rare[i].Clear();
+            }
             for (int i = 0; i < GetComponent<ShipManager>().ships.Length; i++)
             {
                   if (p.GetUnlocked(i)) {
