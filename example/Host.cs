@@ -106,12 +106,13 @@ public static class Host
         return Scenes.prefabs.TryGetValue(name, out GameObject p) ? p : throw new ArgumentException("no prefab " + name);
     }
 
-    // A button: a public method of one of the object's scripts, with an int or string argument.
+    // A button: a public void method of one of the object's scripts, with an int or string
+    // argument.
     private static string Click(GameObject go, string method, string arg)
     {
         foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
         {
-            MethodInfo m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            MethodInfo m = mb.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.ReturnType == typeof(void) && x.GetParameters().Length == (arg == null ? 0 : 1));
             if (m == null)
                 continue;
             object[] args = arg == null ? null : new object[] { int.TryParse(arg, out int n) && m.GetParameters()[0].ParameterType == typeof(int) ? n : arg };
