@@ -23,8 +23,7 @@ public static class Host
         Scenes.Register();
         SceneManager.LoadScene("MainMenu");
         // The first frame loads the scene, the second starts it.
-        Engine.RunFrame(0);
-        Engine.RunFrame(0);
+        Frames(2);
     }
 
     public static void Frames(int n)
