@@ -7,6 +7,10 @@ public static class Program
     public static void Main(string[] args)
     {
         string saves = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SAVES") ?? "saves";
+        // A seed makes a session repeat itself, as the README's example does.
+        string seed = Environment.GetEnvironmentVariable("GAME_SEED");
+        if (seed != null)
+            UnityEngine.Random.InitState(int.Parse(seed));
         Host.Open(saves);
         Console.WriteLine("saves in " + UnityEngine.Application.persistentDataPath);
         string line;
