@@ -20,11 +20,8 @@ public static class Scenes
     private static void MainMenu()
     {
         GameObject canvas = Canvas();
-        GameObject menu = new GameObject("Menu");
-        menu.AddComponent<ShipManager>().ships = Ships();
-        menu.AddComponent<PlayerManager>();
-        QuestManager qm = menu.AddComponent<QuestManager>();
-        MenuManager mm = menu.AddComponent<MenuManager>();
+        QuestManager qm = Managers("Menu");
+        MenuManager mm = qm.gameObject.AddComponent<MenuManager>();
         mm.Canvas = canvas.GetComponent<RectTransform>();
         mm.ship_name = Ui("ship_name", canvas.transform);
         mm.ship_name.AddComponent<Text>();
@@ -59,11 +56,8 @@ public static class Scenes
         ship.transform.localPosition = new Vector3(0, -600, 0);
         Bar("SoundBar", 1, 860, canvas.transform);
 
-        GameObject manager = new GameObject("GameManager");
-        manager.AddComponent<ShipManager>().ships = Ships();
-        manager.AddComponent<PlayerManager>();
-        QuestManager qm = manager.AddComponent<QuestManager>();
-        GameManager gm = manager.AddComponent<GameManager>();
+        QuestManager qm = Managers("GameManager");
+        GameManager gm = qm.gameObject.AddComponent<GameManager>();
         gm.ship = ship.GetComponent<Image>();
         gm.fleet = Ui("fleet", canvas.transform);
         gm.fleet.AddComponent<Animator>();
@@ -111,14 +105,18 @@ public static class Scenes
     }
 
     /// <summary>
-    /// The same 80 ships in both scenes; their art is loaded from Resources/Ships.
+    /// The scripts both scenes keep on their manager object, with the same 80 ships, whose art is
+    /// loaded from Resources/Ships.
     /// </summary>
-    private static Ship[] Ships()
+    private static QuestManager Managers(string name)
     {
+        GameObject go = new GameObject(name);
         Ship[] ships = new Ship[80];
         for (int i = 0; i < ships.Length; i++)
             ships[i] = new Ship { name = "Ship " + i, rarity = (Ship.Rarity)(i % 4) };
-        return ships;
+        go.AddComponent<ShipManager>().ships = ships;
+        go.AddComponent<PlayerManager>();
+        return go.AddComponent<QuestManager>();
     }
 
     private static GameObject Canvas()
