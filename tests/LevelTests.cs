@@ -383,7 +383,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L7_L8_MagnetPullsCoinsAndTheShipCollectsThem()
+    public void L8_CoinsAreDrawnByAMagnetAndCollectedByTheShip()
     {
         Level();
         Quest[] quests = Quests(0, 1, 2);
