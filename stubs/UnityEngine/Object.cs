@@ -48,11 +48,6 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public static GameObject Instantiate(GameObject original)
-        {
-            return Instantiate(original, null);
-        }
-
         public static GameObject Instantiate(GameObject original, Transform parent)
         {
             return Engine.Clone(original, parent, null);
@@ -83,10 +78,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] private bool active = true;
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name)
         {
@@ -200,11 +191,6 @@ namespace UnityEngine
         {
             get { return owner.name; }
             set { owner.name = value; }
-        }
-
-        public string tag
-        {
-            get { return owner.tag; }
         }
 
         public T GetComponent<T>()
