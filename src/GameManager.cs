@@ -6,7 +6,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Runs one level. Each frame it moves the water, the enemy fleet and the progress bar, and spawns
-/// islands. It stops once running is false, either through Pause or through Win or Lose.
+/// islands. It stops while paused: once running is false, through Pause, Win or Lose, or while
+/// the tutorial holds it.
 /// </summary>
 public class GameManager : MonoBehaviour
 {
@@ -200,7 +201,7 @@ public class GameManager : MonoBehaviour
 
         // Distance is added before the catch-up check. At the start both are 0, so checking first
         // would end the run at once.
-        DistTravelled += GetSpeed() * Time.deltaTime; //Adds to our total distance
+        DistTravelled += GetSpeed() * Time.deltaTime; //Adds to this stretch's distance
         DistRun += GetSpeed() * Time.deltaTime;
 
         if (spookdistance >= DistTravelled)
