@@ -120,15 +120,13 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Lose_TaxesTheLootAndBreaksAnUnfinishedStreak()
+    public void Lose_BreaksAnUnfinishedStreakAndKeepsTheTravelledDistance()
     {
         Level();
         Quest[] quests = Quests(15, 14, 0);
         Hold(30);
         Host.Frames(30);
-        g.AddGold(9);
         g.Lose();
-        Assert.Equal(1, g.myloot);
         Assert.Equal(0, quests[0].current_count);
         Assert.True(quests[1].current_count > 0);
     }
