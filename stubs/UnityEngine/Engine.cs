@@ -84,7 +84,6 @@ namespace UnityEngine
                     if (go.transform.parent == null)
                         Destroy(go);
                 EndFrame();
-                objects.Clear();
                 building = true;
                 SceneManager.builders[scene]();
                 building = false;
