@@ -230,6 +230,7 @@ public class LevelTests : GameTest
         Assert.Equal(59, g.myloot);
         Run("tap Underwater(Clone)");
         Assert.Equal(10, Mathf.Abs(g.myloot - 59));
+        Host.Frames(1);
         Assert.True(under == null);
     }
 
@@ -255,7 +256,7 @@ public class LevelTests : GameTest
     public void L5_HazardsKnockBackStunSlowOrBreak()
     {
         Level();
-        Quest[] quests = Quests(2, 10, 0);
+        Quest[] quests = Quests(2, 10, 11);
         (string prefab, float speed, float after, float stun)[] hits =
         {
             ("Berg", 5, -5, .5f), ("buoy_bouncer", 5, -25, .5f), ("Snowball", 5, -25, .5f), ("Earth", 5, -15, .25f),
@@ -292,6 +293,11 @@ public class LevelTests : GameTest
         Run("touch Ship tent_sway(Clone)");
         Assert.Equal(25, g.GetSpeed());
         Assert.Equal(10, g.myloot);
+
+        GameObject fireball = Spawn("Spell_0", 0);
+        Run("frames 70");
+        Assert.True(fireball == null);
+        Assert.Equal(1, quests[2].current_count);
     }
 
     [Fact]
@@ -401,6 +407,7 @@ public class LevelTests : GameTest
         Run("touch Ship " + pulled.name);
         Assert.Equal(1, g.myloot);
         Assert.Equal(1, quests[0].current_count);
+        Host.Frames(1);
         Assert.True(pulled == null);
     }
 

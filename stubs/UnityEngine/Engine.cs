@@ -67,6 +67,9 @@ namespace UnityEngine
             {
                 Object o = to_destroy[0];
                 to_destroy.RemoveAt(0);
+                if (o.destroyed)
+                    continue;
+                MarkDestroyed(o);
                 if (o is GameObject go)
                     Remove(go);
                 else if (o is Component c)
@@ -106,9 +109,8 @@ namespace UnityEngine
 
         internal static void Destroy(Object obj)
         {
-            if ((object)obj == null || obj.destroyed)
+            if ((object)obj == null || obj.destroyed || to_destroy.Contains(obj))
                 return;
-            MarkDestroyed(obj);
             to_destroy.Add(obj);
         }
 
