@@ -374,8 +374,8 @@ public class QuestManager : MonoBehaviour {
         quests[i].completed = DateTime.Now;
         this.GetComponent<MenuManager>().complete_button[i].SetActive(false);
         this.GetComponent<MenuManager>().AddGold(quests[i].reward);
-        this.GetComponent<MenuManager>().IncreaseScore(quests[i].diff);
         this.GetComponent<MenuManager>().p.AddQDone();
+        this.GetComponent<MenuManager>().IncreaseScore(quests[i].diff);
         // Player data is saved before the quest file, so the gold and score from this reward are
         // written with the player state.
         this.GetComponent<PlayerManager>().PlayerSave();

@@ -231,6 +231,7 @@ public class MenuTests : GameTest
         Assert.Equal(reward, P.GetGold());
         Assert.Equal(diff, P.GetScore());
         Assert.Equal(1, P.GetQDone());
+        Assert.Equal("1", Menu.scores[5].text);
         Assert.Equal(-1, q.id);
         qm.QuestLoad();
         Assert.Equal(-1, qm.GetQuest(0).id);
