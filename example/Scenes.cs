@@ -75,7 +75,16 @@ public static class Scenes
         powerup.reverse = Power<Reverse>(Powerup.powerup_type.reverse, canvas);
         powerup.double_coin = Power<Double>(Powerup.powerup_type.double_coin, canvas);
         Prefab<Berg>("Berg").GetComponent<Berg>().warning = warning;
-        Prefab<spooder>("spooder").GetComponent<spooder>().warning = warning;
+        GameObject spider = Prefab<spooder>("spooder");
+        spider.GetComponent<spooder>().warning = warning;
+        // The boost lies between two buoys, which ride with it as its children.
+        foreach (float x in new[] { -150f, 150f })
+        {
+            GameObject buoy = Ui("buoy_bouncer", spider.transform);
+            buoy.transform.localPosition = new Vector3(x, 0, 0);
+            buoy.AddComponent<BoxCollider2D>().size = new Vector2(100, 100);
+            buoy.AddComponent<buoy_bouncer>().s = buoy.GetComponent<Image>();
+        }
         Prefab<Snowball_Cannon>("Snowball_Cannon").GetComponent<Snowball_Cannon>().snowball = Prefab<Snowball>("Snowball");
         Prefab<Coin>("Coin").tag = "coin";
         Earth earth = Prefab<Earth>("Earth").GetComponent<Earth>();
@@ -85,13 +94,13 @@ public static class Scenes
         earth.right.localPosition = new Vector3(400, 0, 0);
         earth.left.gameObject.AddComponent<BoxCollider2D>();
         earth.right.gameObject.AddComponent<BoxCollider2D>();
-        foreach (Type t in new[] { typeof(Bird), typeof(Underwater), typeof(buoy_bouncer), typeof(Ice), typeof(MagicCircle), typeof(Spell_0), typeof(Spell_2),
+        foreach (Type t in new[] { typeof(Bird), typeof(Underwater), typeof(Ice), typeof(MagicCircle), typeof(Spell_0), typeof(Spell_2),
                                    typeof(tent_grab), typeof(tent_chase), typeof(tent_hold), typeof(tent_smash), typeof(tent_sway), typeof(tent_zap) })
             Prefab(t, t.Name);
 
         gm.biomes = new Biome[]
         {
-            Biome<Biome_Smooth>(gm, ("Bird", .2f), ("Coin", .25f), ("Powerup", .2f), ("Underwater", .2f), ("buoy_bouncer", .15f)),
+            Biome<Biome_Smooth>(gm, ("Bird", .2f), ("Coin", .25f), ("Powerup", .2f), ("Underwater", .2f), ("spooder", .15f)),
             Biome<Biome_Ice>(gm, ("Berg", .3f), ("Ice", .25f), ("Snowball_Cannon", .25f), ("Snowball", .2f)),
             Biome<Biome_Wizard>(gm, ("MagicCircle", .25f), ("Spell_0", .25f), ("Spell_2", .25f), ("Earth", .25f)),
             Biome<Biome_Kraken>(gm, ("tent_grab", .15f), ("tent_chase", .15f), ("tent_hold", .15f), ("tent_smash", .15f), ("tent_sway", .15f), ("tent_zap", .1f), ("spooder", .15f))
@@ -154,7 +163,7 @@ public static class Scenes
     }
 
     // Prefabs stay inactive, out of play; Instantiate makes active copies.
-    private static GameObject Prefab(Type type, string name)
+    private static GameObject Prefab(Type type, string name, GameObject canvas = null)
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);
@@ -166,6 +175,8 @@ public static class Scenes
         Component c = (Component)typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(go, null);
         if (c is Encounter e)
             e.s = go.GetComponent<Image>();
+        else if (c is Power power)
+            power.Canvas = canvas;
         Fill(c, go.transform);
         prefabs[name] = go;
         return go;
@@ -173,9 +184,8 @@ public static class Scenes
 
     private static GameObject Power<T>(Powerup.powerup_type p, GameObject canvas) where T : Power
     {
-        GameObject go = Prefab<T>(typeof(T).Name);
+        GameObject go = Prefab(typeof(T), typeof(T).Name, canvas);
         go.GetComponent<T>().p = p;
-        go.GetComponent<T>().Canvas = canvas;
         return go;
     }
 

@@ -259,7 +259,7 @@ public class LevelTests : GameTest
         Quest[] quests = Quests(2, 10, 11);
         (string prefab, float speed, float after, float stun)[] hits =
         {
-            ("Berg", 5, -5, .5f), ("buoy_bouncer", 5, -25, .5f), ("Snowball", 5, -25, .5f), ("Earth", 5, -15, .25f),
+            ("Berg", 5, -5, .5f), ("Snowball", 5, -25, .5f), ("Earth", 5, -15, .25f),
             ("Spell_0", 5, -25, .4f), ("tent_chase", 5, -45, .5f), ("tent_smash", 5, -45, .5f), ("tent_sway", 5, -20, .5f),
             ("tent_zap", 5, -20, .35f), ("Spell_2", 5, -5, .1f)
         };
@@ -347,12 +347,24 @@ public class LevelTests : GameTest
         Assert.Equal(5, g.GetSpeed());
 
         Hold(5);
-        Spawn("spooder");
+        GameObject spider = Spawn("spooder");
         Run("touch Ship spooder(Clone)");
         Assert.Equal(6, g.GetSpeed());
         Assert.Equal(1, quests[1].current_count);
         Host.Frames(16);
         Assert.Equal(5, g.GetSpeed());
+
+        buoy_bouncer[] buoys = Object.FindObjectsOfType<buoy_bouncer>();
+        Assert.Equal(2, buoys.Length);
+        Assert.All(buoys, buoy => Assert.Equal(spider.transform.position.y, buoy.transform.position.y));
+        Assert.Contains(buoys, buoy => buoy.transform.position.x < spider.transform.position.x);
+        Assert.Contains(buoys, buoy => buoy.transform.position.x > spider.transform.position.x);
+        Run("touch Ship buoy_bouncer");
+        Assert.Equal(-25, g.GetSpeed());
+        Assert.Equal("Go between the buoys for a speed boost, hitting themm will knock you back", g.tip);
+        spider.GetComponent<Encounter>().Delete();
+        Host.Frames(1);
+        Assert.Empty(Object.FindObjectsOfType<buoy_bouncer>());
     }
 
     [Fact]
