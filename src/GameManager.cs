@@ -127,7 +127,7 @@ public class GameManager : MonoBehaviour
             islands_chance = .5f;
             islands_bomb_chance = .15f;
         }
-        else if (level > -5 && level < 10)
+        else if (level > -5 && level <= 10)
         {
             islands_sep = 5;
             islands_chance = .25f;

@@ -184,7 +184,11 @@ public class spooder : Encounter
     {
         if (collision.collider.name == "Ship")
         {
-            g.ChangeSpeedAdd(1f);
+            // A second touch while boosting adds nothing, so the one -1 undoes the +1.
+            if (!boosting)
+            {
+                g.ChangeSpeedAdd(1f);
+            }
             boosting = true;
             g.gameObject.GetComponent<QuestManager>().QuestProgress(9, 1);
             GetComponent<AudioSource>().Play();

@@ -59,7 +59,7 @@ public class Player
     public bool GetUnlocked(int i)
     {
         // Indices past the end grow the array to 90 entries first. The new entries are locked.
-        if (i > s_unlocked.Length)
+        if (i >= s_unlocked.Length)
         {
             PatchSUnlocked(90);
         }
@@ -219,7 +219,7 @@ public class Player
     #endregion
 
 
-    // Resizes the unlock array to the given length, keeping existing unlocks
+    // Resizes the unlock array to the given length, keeping the existing unlocks that fit
     public void PatchSUnlocked(int l)
     {
         if(used_promos == null)
@@ -229,7 +229,7 @@ public class Player
 
         bool[] temp = new bool[l];
         
-        for(ggg = 0; ggg < s_unlocked.Length; ggg++)
+        for(ggg = 0; ggg < s_unlocked.Length && ggg < l; ggg++)
         {
             gggg = l;
             temp[ggg] = s_unlocked[ggg];

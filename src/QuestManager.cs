@@ -98,7 +98,7 @@ public class QuestManager : MonoBehaviour {
     /// </summary>
     public void AddQuest(int q){
         int id = 0;
-        int diff = UnityEngine.Random.Range(0, 2);
+        int diff = UnityEngine.Random.Range(0, 3);
 
         bool t = true;
 

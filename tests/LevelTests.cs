@@ -196,6 +196,18 @@ public class LevelTests : GameTest
         b.e[1].spawn_chance = 0;
         b.Encounter();
         Assert.Equal(40, Object.FindObjectsOfType<Encounter>().Length - 2);
+
+        // Level 10 rolls islands too.
+        PlayerPrefs.SetInt("level", 10);
+        Run("click GameManager Reload");
+        Host.Frames(2);
+        g = Find<GameManager>("GameManager");
+        for (int i = 0; i < 40; i++)
+        {
+            SetField(g, "islands_dist_counter", 5f);
+            Host.Frames(1);
+        }
+        Assert.NotEmpty(Object.FindObjectsOfType<IslandLoot>().Concat<Encounter>(Object.FindObjectsOfType<IslandBomb>()));
     }
 
     [Fact]
@@ -351,6 +363,8 @@ public class LevelTests : GameTest
         Run("touch Ship spooder(Clone)");
         Assert.Equal(6, g.GetSpeed());
         Assert.Equal(1, quests[1].current_count);
+        Run("touch Ship spooder(Clone)");
+        Assert.Equal(6, g.GetSpeed());
         Host.Frames(16);
         Assert.Equal(5, g.GetSpeed());
 

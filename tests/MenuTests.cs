@@ -279,12 +279,15 @@ public class MenuTests : GameTest
         qm.QuestProgress(3, 1);
         Assert.True(quests[2].complete);
 
-        // A new goal never repeats one of the three slots.
+        // A new goal never repeats one of the three slots, and every difficulty comes up.
+        System.Collections.Generic.HashSet<int> diffs = new System.Collections.Generic.HashSet<int>();
         for (int i = 0; i < 50; i++)
         {
             qm.AddQuest(i % 3);
             Assert.Equal(3, quests.Select(q => q.id).Distinct().Count());
+            diffs.Add(quests[i % 3].diff);
         }
+        Assert.Equal(new[] { 1, 2, 3 }, diffs.OrderBy(d => d));
     }
 
     [Fact]

@@ -15,5 +15,15 @@ public class SaveTests : GameTest
         Assert.Equal(1234, pm.GetPlayer().GetGold());
         Assert.True(pm.GetPlayer().GetUnlocked(7));
         Assert.False(pm.GetPlayer().GetUnlocked(8));
+
+        // A save from a build with more ships loads with this build's count, and asking past the
+        // end grows the array.
+        int ships = GameObject.Find("Menu").GetComponent<ShipManager>().ships.Length;
+        pm.player = new Player(ships + 10);
+        pm.GetPlayer().SetUnlocked(ships - 1);
+        pm.PlayerSave();
+        pm.PlayerLoad();
+        Assert.True(pm.GetPlayer().GetUnlocked(ships - 1));
+        Assert.False(pm.GetPlayer().GetUnlocked(ships));
     }
 }
