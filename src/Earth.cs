@@ -64,7 +64,7 @@ public class Earth : Encounter
             left.anchoredPosition = lloc;
             // Once both sides reach ±95, the side colliders give way to the single central
             // collider used for the smash test.
-            if (lloc.x <= -95 && rloc.x <= 95)
+            if (lloc.x >= -95 && rloc.x <= 95)
             {
                 crush.Play();
                 stage++;

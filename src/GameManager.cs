@@ -550,13 +550,14 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The player keeps only the part not taxed. With loot 47 and tax 0.9 that is 47 - (int)42.3 =
-    /// 5, so the cast rounds the kept share up.
+    /// The player keeps the loot banked at the last checkpoint and the part of the rest not taxed.
+    /// With loot 47, none banked, and tax 0.9 that is 47 - (int)42.3 = 5, so the cast rounds the
+    /// kept share up.
     /// </summary>
     public void Lose()
     {
         running = false;
-        myloot = myloot - (int)(myloot * tax);
+        myloot = myloot - (int)(Mathf.Max(myloot - safeloot, 0) * tax);
 
         lose_menu.SetActive(true);
         lose_stats_distance.text = ((int)DistTravelled).ToString();

@@ -19,9 +19,10 @@ public class PlayerManager : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new PlayerBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/player1.dat", FileMode.Open);
-            player = (Player)bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(Application.persistentDataPath + "/player1.dat", FileMode.Open))
+            {
+                player = (Player)bf.Deserialize(file);
+            }
 
             // Resizes a loaded save to the current ship count, so ships added since the save show
             // up as locked.

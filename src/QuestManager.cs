@@ -33,9 +33,9 @@ public class QuestManager : MonoBehaviour {
             // Restricts deserialization to types from the game's own assembly; any other type
             // named in the file throws instead of loading.
             bf.Binder = new QuestBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/quests1.dat", FileMode.Open);
-            quests = (Quest[]) bf.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(Application.persistentDataPath + "/quests1.dat", FileMode.Open)){
+                quests = (Quest[]) bf.Deserialize(file);
+            }
         }else{
             quests = new Quest[3];
 

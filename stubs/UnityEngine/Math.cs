@@ -88,6 +88,7 @@ namespace UnityEngine
     {
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Abs(float f) { return Math.Abs(f); }
+        public static int Max(int a, int b) { return Math.Max(a, b); }
 
         public static float Lerp(float a, float b, float t)
         {
