@@ -123,7 +123,11 @@ public class Spell_2 : Encounter
             g.SetSpeed(-10);
             g.AddStun(.1f);
             g.Hit();
-            g.ChangeSpeedMulti(-.5f);
+            // A second hit while slowed takes nothing more, so the one +.5 gives it back.
+            if (!slowed)
+            {
+                g.ChangeSpeedMulti(-.5f);
+            }
             slowed = true;
             // hitplayer stops the dodge quest from counting once the ship has been hit.
             hitplayer = true;

@@ -289,6 +289,7 @@ public class LevelTests : GameTest
                 hazard.GetComponent<Encounter>().Delete();
         }
         Assert.Equal("Pause and let the iceballs explode in front of you", g.tip);
+        Run("touch Ship Spell_2(Clone)");
         g.SetSpeed(20);
         Host.Frames(61);
         Assert.Equal(g.speed, g.GetSpeed());
