@@ -38,8 +38,7 @@ public class IslandBomb : Encounter
         // The penalty is 15 gold per tier, so tier 2 costs 30.
         g.AddGold(-15 * b.tier);
         g.Hit();
-        AudioSource a = GetComponent<AudioSource>();
-        a.Play();
+        GetComponent<AudioSource>().Play();
         looted = true;
         s.sprite = sheet[1];
         g.tip = "Don't tap on bombs idiot";

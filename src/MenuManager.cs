@@ -365,7 +365,7 @@ public class MenuManager : MonoBehaviour
             ship_name.GetComponentInChildren<Text>().text = GetComponent<ShipManager>().ships[r].name;
             // Page is the ship index divided by 15 with truncation. For example, ship 37 is on
             // page 2.
-            int page = (int)r/15;
+            int page = r/15;
             content_page = page;
             SetupPage();
             audio_button.Play();
@@ -378,7 +378,7 @@ public class MenuManager : MonoBehaviour
       /// cycling.
       /// </summary>
       public void MoveWater() {
-            float height = (float)Canvas.rect.height;
+            float height = Canvas.rect.height;
             float dist = (Time.deltaTime*1f*height/10f);
             Vector3 pos = water1.GetComponent<RectTransform>().anchoredPosition;
             pos.y -= dist;
@@ -449,7 +449,6 @@ public class MenuManager : MonoBehaviour
       /// it.
       /// </summary>
       public void RandomSkin(int mode) {
-            int o = owned.Count;
             int u = unowned.Count;
 
             // With every ship owned, nothing is charged and no reward is shown.
@@ -640,10 +639,10 @@ public class MenuManager : MonoBehaviour
 
             // Each stat is converted to rank points by integer division. For example, a DTotal of
             // 25000 gives 25000/10000 = 2.
-            int d_total = (int)(p.GetDTotal()/10000);
-            int d_most = (int)(p.GetDMost()/200);
-            int g_total = (int)(p.GetGTotal()/5000);
-            int g_most = (int)(p.GetGMost()/100);
+            int d_total = p.GetDTotal()/10000;
+            int d_most = p.GetDMost()/200;
+            int g_total = p.GetGTotal()/5000;
+            int g_most = p.GetGMost()/100;
 
             int c_rares = 0;
             c_rares += owned_by_rare[0].Count;
@@ -667,7 +666,7 @@ public class MenuManager : MonoBehaviour
 
             // Twenty points per rank. For example, a sum of 95 gives tier 4, and anything from 280
             // up stays at tier 14.
-            int tier = (int)score/20;
+            int tier = score/20;
             if (tier > 14)
                   tier = 14;
             this.rank.text = ranks[tier];

@@ -9,7 +9,7 @@ public class ShipManager : MonoBehaviour {
         for(int i = 0; i < ships.Length; i++)
         {
             // Ship i loads every sprite in the folder named by its array index.
-            ships[i].sheet = Resources.LoadAll<Sprite>("Ships/" + (i).ToString());
+            ships[i].sheet = Resources.LoadAll<Sprite>("Ships/" + i.ToString());
         }
     }
 }

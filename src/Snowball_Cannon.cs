@@ -41,20 +41,18 @@ public class Snowball_Cannon : Encounter
         if(timer > 0.55f)
         {
             GameObject snowball_clone = Instantiate(snowball, g.GetCanvas());
-            Vector3 pos = snowball_clone.GetComponent<RectTransform>().anchoredPosition;
             // The snowball starts at the cannon's anchored position.
-            pos = GetComponent<RectTransform>().anchoredPosition;
-            snowball_clone.GetComponent<RectTransform>().anchoredPosition = pos;
+            snowball_clone.GetComponent<RectTransform>().anchoredPosition = GetComponent<RectTransform>().anchoredPosition;
             snowball_clone.GetComponent<Snowball>().right = right;
             // UI elements draw in sibling order, so index 2 keeps the snowball behind siblings
             // with higher indices.
             snowball_clone.transform.SetSiblingIndex(2);
             timer = 0;
         }
-        Vector3 pos2 = GetComponent<RectTransform>().anchoredPosition;
+        Vector3 pos = GetComponent<RectTransform>().anchoredPosition;
         float speed = Time.deltaTime * g.GetSpeed() * GameObject.Find("Canvas").GetComponent<RectTransform>().rect.height / 10;
-        pos2.y -= speed;
-        GetComponent<RectTransform>().anchoredPosition = pos2;
+        pos.y -= speed;
+        GetComponent<RectTransform>().anchoredPosition = pos;
         if (Camera.main.WorldToScreenPoint(transform.position).y < -1.1f * Screen.height)
         {
             Delete();
