@@ -88,8 +88,8 @@ public class Earth : Encounter
         }
         // Scrolls with the world in every stage.
         Vector3 loc = GetComponent<RectTransform>().anchoredPosition;
-        float z = Time.deltaTime * g.GetSpeed() * GameObject.Find("Canvas").GetComponent<RectTransform>().rect.height / 10;
-        loc.y -= z;
+        float y = Time.deltaTime * g.GetSpeed() * GameObject.Find("Canvas").GetComponent<RectTransform>().rect.height / 10;
+        loc.y -= y;
         GetComponent<RectTransform>().anchoredPosition = loc;
         if (Camera.main.WorldToScreenPoint(transform.position).y < -1.1f * Screen.height)
         {

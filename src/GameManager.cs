@@ -244,9 +244,9 @@ public class GameManager : MonoBehaviour
 
             if (spookdistance >= 0)
             {
-                Vector3 spospos = spook_prog.GetComponent<RectTransform>().localPosition;
-                spospos.y += Time.deltaTime * (spookspeed * (1000f / levelsize));
-                spook_prog.GetComponent<RectTransform>().localPosition = spospos;
+                Vector3 spookpos = spook_prog.GetComponent<RectTransform>().localPosition;
+                spookpos.y += Time.deltaTime * (spookspeed * (1000f / levelsize));
+                spook_prog.GetComponent<RectTransform>().localPosition = spookpos;
             }
         }
         else

@@ -55,7 +55,7 @@ public class QuestManager : MonoBehaviour {
         }
     }
 
-    //0 - score, 1 - enemies, 2 - fuels, 3 - bullets, 4 - D-node 5 - asteroids, 6 - rocks, 7 - scrap, 8 - metal, 9 - power, 10 - gold, 11 - boss, 12 - explodet, 13 - loot, 14 - distance, 15 - consequtive score
+    //0 - coins, 1 - birds, 2 - icebergs, 3 - islands, 4 - zappers, 5 - driftwood, 6 - treasure tentacles, 7 - grabber tentacles, 8 - ice sheets, 9 - buoys, 10 - earth pillars, 11 - fireballs, 12 - iceblasts, 13 - coin patterns, 14 - distance, 15 - distance in one run
     public void QuestProgress(int id, int count){
         for (int i = 0; i < 3; i++){
             if (quests[i].id == id){

@@ -14,11 +14,11 @@ public class VolumeController : MonoBehaviour {
     public List<AudioSource> stuff;
     public List<AudioSource> higher_stuff;
 
-    public int mode;
     /// <summary>
     /// mode == 0: music
     /// mode == 1: sounds
     /// </summary>
+    public int mode;
     
 
     private void Awake()
@@ -67,26 +67,24 @@ public class VolumeController : MonoBehaviour {
 
         // The mouse takes priority over touch. A drag counts only when the top collider under the
         // pointer is this object's BoxCollider2D.
-        Vector2 timeTouchPos;
+        Vector2 touchPos;
 
         if (Input.GetMouseButton(0))
         {
-            timeTouchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            touchPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
             
         }
         else if(Input.touchCount == 1)
         {
             Touch touch = Input.GetTouch(0);
-            timeTouchPos = Camera.main.ScreenToWorldPoint(touch.position);      
+            touchPos = Camera.main.ScreenToWorldPoint(touch.position);      
         }
         else
         {
             return;
         }
 
-        Vector2 pointPos = new Vector2(timeTouchPos.x, timeTouchPos.y);
-
-        if (GetComponent<BoxCollider2D>() == Physics2D.OverlapPoint(pointPos))
+        if (GetComponent<BoxCollider2D>() == Physics2D.OverlapPoint(touchPos))
         {
             Vector3 pos = slider.transform.position;
 
