@@ -48,7 +48,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L1_SwipesSpeedTheEquippedShipAndTheFleetEndsTheRunIntoTheSaves()
+    public void SwipesSpeedTheEquippedShipAndTheFleetEndsTheRunIntoTheSaves()
     {
         Run("click Menu SingleSkin 1");
         Run("click Menu Equip 1");
@@ -96,7 +96,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L1_WinPaysTheLootAndReloadStartsAFreshRun()
+    public void WinPaysTheLootAndReloadStartsAFreshRun()
     {
         Level();
         Quest[] quests = Quests(14, 15, 0);
@@ -132,7 +132,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L2_EachStretchEndsInOneCheckpointAndTheNextBiome()
+    public void EachStretchEndsInOneCheckpointAndTheNextBiome()
     {
         Level();
         Assert.Equal(1, g.biomes[0].tier);
@@ -166,7 +166,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L3_IslandsAndTheBiomesWeightedRollSpawnInTheLanes()
+    public void IslandsAndTheBiomesWeightedRollSpawnInTheLanes()
     {
         Level();
         SetField(g, "islands_dist_counter", 19.99f);
@@ -211,7 +211,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L4_TapsPayOrCostGoldOnce()
+    public void TapsPayOrCostGoldOnce()
     {
         Level();
         Quest[] quests = Quests(3, 6, 7);
@@ -247,7 +247,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L4_TentGrabHoldsTheShipUntilTapped()
+    public void TentGrabHoldsTheShipUntilTapped()
     {
         Level();
         Quest[] quests = Quests(3, 6, 7);
@@ -265,7 +265,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L5_HazardsKnockBackStunSlowOrBreak()
+    public void HazardsKnockBackStunSlowOrBreak()
     {
         Level();
         Quest[] quests = Quests(2, 10, 11);
@@ -314,7 +314,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L5_WarningsFollowBergAndSpooderAndGoWithThem()
+    public void WarningsFollowBergAndSpooderAndGoWithThem()
     {
         Level();
         Hold(2);
@@ -331,7 +331,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L6_IceSlidesMagicCircleFlipsSwipesSpooderBoosts()
+    public void IceSlidesMagicCircleFlipsSwipesSpooderBoosts()
     {
         Level();
         Quest[] quests = Quests(8, 9, 0);
@@ -383,7 +383,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L7_PowerupsGrantATimedPowerResetOnPickupEndedAtZero()
+    public void PowerupsGrantATimedPowerResetOnPickupEndedAtZero()
     {
         Level();
         Hold(12.5f);
@@ -414,7 +414,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L8_CoinsAreDrawnByAMagnetAndCollectedByTheShip()
+    public void CoinsAreDrawnByAMagnetAndCollectedByTheShip()
     {
         Level();
         Quest[] quests = Quests(0, 1, 2);
@@ -439,7 +439,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L9_ToolTipPausesTheRunOnceWithItsTextAndTheRunGoesOn()
+    public void ToolTipPausesTheRunOnceWithItsTextAndTheRunGoesOn()
     {
         Level();
         Hold(5);
@@ -463,7 +463,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void L10_EncounterSoundsFollowTheSoundSlider()
+    public void EncounterSoundsFollowTheSoundSlider()
     {
         Level();
         GameObject berg = Spawn("Berg");

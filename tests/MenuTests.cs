@@ -17,7 +17,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M1_FirstLaunchMakesProfileAndQuestsAndLaterLaunchLoadsThem()
+    public void FirstLaunchMakesProfileAndQuestsAndLaterLaunchLoadsThem()
     {
         Assert.True(File.Exists(Path.Combine(saves, "player1.dat")));
         Assert.True(File.Exists(Path.Combine(saves, "quests1.dat")));
@@ -38,7 +38,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M2_ExactlyOneScreenShowsAndShopPagesWrap()
+    public void ExactlyOneScreenShowsAndShopPagesWrap()
     {
         Run("click Menu ToStats");
         GameObject[] screens = { Menu.main, Menu.collection, Menu.shop, Menu.stats, Menu.quests };
@@ -70,7 +70,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M3_CollectionPagesEquipAndShuffle()
+    public void CollectionPagesEquipAndShuffle()
     {
         ShipManager sm = Find<ShipManager>("Menu");
         Assert.Equal(sm.ships[0].sheet[0], Menu.content_buttons[0].sprite);
@@ -111,7 +111,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M4_FavouritesToggleAndKeepTheLastOneForFavouriteShuffle()
+    public void FavouritesToggleAndKeepTheLastOneForFavouriteShuffle()
     {
         Run("click Menu Favorite 0");
         Assert.True(P.IsFav(0));
@@ -147,7 +147,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M5_RandomSkinChargesUnlocksRewardsAndSaves()
+    public void RandomSkinChargesUnlocksRewardsAndSaves()
     {
         Run("click Menu RandomSkin 0");
         Assert.Single(Menu.owned);
@@ -196,7 +196,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M6_PromoCodeGrantsItsShipOnceAndOtherCodesClearTheField()
+    public void PromoCodeGrantsItsShipOnceAndOtherCodesClearTheField()
     {
         Run("click Menu OpenPromoPanel");
         Run("text promo_text spook");
@@ -219,7 +219,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M7_ClaimingPaysRanksEmptiesTheSlotAndItRefillsAfter12Hours()
+    public void ClaimingPaysRanksEmptiesTheSlotAndItRefillsAfter12Hours()
     {
         QuestManager qm = Find<QuestManager>("Menu");
         Quest q = qm.GetQuest(0);
@@ -291,7 +291,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M8_RankPointsComeFromStatsAndShipsWithATitleEvery20()
+    public void RankPointsComeFromStatsAndShipsWithATitleEvery20()
     {
         P.AddDTotal(100000);
         P.SetDMost(1000);
@@ -311,7 +311,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M9_ResetMakesAFreshProfileRebuildsListsAndSliders()
+    public void ResetMakesAFreshProfileRebuildsListsAndSliders()
     {
         Run("click Menu AddGold 900");
         Run("click Menu SingleSkin 3");
@@ -329,7 +329,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M10_SlidersStartFromSavedVolumeAndDraggingSetsAndSavesIt()
+    public void SlidersStartFromSavedVolumeAndDraggingSetsAndSavesIt()
     {
         Assert.Equal(0, Menu.music.slider.transform.localPosition.x);
         Assert.Equal(.5f, Menu.music.stuff[0].volume);
@@ -351,7 +351,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M11_SavesRefuseAForeignType()
+    public void SavesRefuseAForeignType()
     {
         var bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
         using (FileStream f = File.Create(Path.Combine(saves, "player1.dat")))
@@ -363,7 +363,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void M12_LoadLevelSavesSlidesThePanelThenLoadsTheLevel()
+    public void LoadLevelSavesSlidesThePanelThenLoadsTheLevel()
     {
         Run("click Menu AddGold 10");
         File.Delete(Path.Combine(saves, "quests1.dat"));
